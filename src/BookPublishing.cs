@@ -39,9 +39,7 @@ namespace Publishmentation
         public ArrayList RePublish
         {
             get { return rePublish; }
-            // Assigned values are discarded, so this always returns the same list created with the
-            // object.
-            set {}
+            set { rePublish = value; }
         }
         
 

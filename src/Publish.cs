@@ -1,0 +1,11 @@
+namespace Publishmentation
+{
+    abstract class Publish
+    {
+        public abstract void rePublishing(RePublishmentClass republishment);
+    }
+
+    class RePublishmentClass
+    {
+    }
+}
