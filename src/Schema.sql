@@ -1,0 +1,5 @@
+create table userTable
+(
+    userName nvarchar(50),
+    password nvarchar(50)
+);
