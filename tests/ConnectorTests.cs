@@ -1,6 +1,11 @@
+using System;
+using System.Data;
 using System.Data.SqlClient;
+using System.Windows.Forms;
 using Publishmentation;
 using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class ConnectorTests
 {
@@ -14,11 +19,68 @@ public class ConnectorTests
         Assert.False(login.loginVerification("", "secret"));
     }
 
+    [Fact]
+    public void SelectAndSelecteReadUsers()
+    {
+        Connector connector = new Connector();
+        connector.connect();
+        SqlDataReader reader = connector.select("select userName, password from userTable");
+        Assert.True(reader.Read());
+        Assert.Equal("admin", reader["userName"]);
+        connector.disConnect();
+        DataSet dataSet = connector.selecte("select userName from userTable");
+        Assert.Equal("admin", dataSet.Tables[0].Rows[0]["userName"]);
+    }
+
+    [Fact]
+    public void CommandsChangeAndCountUsers()
+    {
+        Assert.True(AddUser(DBNull.Value, "ghost"));
+        Connector connector = new Connector();
+        SqlCommand count = new SqlCommand("select count(*) from userTable where userName is null");
+        Assert.Equal(1, connector.storeProcedure2(count));
+        connector.updateCommand("delete from userTable where userName is null");
+        Assert.Equal(0, connector.storeProcedure2(count));
+    }
+
+    [Fact]
+    public void StoreProcedure3FillsReport()
+    {
+        SqlCommand report = new SqlCommand("select userName, password from userTable where userName = @userName");
+        report.Parameters.AddWithValue("@userName", "admin");
+        DataSet dataSet = new Connector().storeProcedure3(report);
+        Assert.Equal("admin", dataSet.Tables["Report"].Rows[0]["password"]);
+    }
+
+    [Fact]
+    public void DatabaseErrorsShowErrorBoxAndGiveFalseZeroOrNull()
+    {
+        Connector connector = new Connector();
+        SqlCommand missing = new SqlCommand("select count(*) from missingTable");
+        Assert.False(ClosingErrorBox(() => connector.storeProcedure(new SqlCommand("addUser") { CommandType = CommandType.StoredProcedure })));
+        Assert.Equal(0, ClosingErrorBox(() => connector.storeProcedure2(missing)));
+        Assert.Null(connector.myDataSet);
+        Assert.Null(ClosingErrorBox(() => new Connector().storeProcedure3(missing)));
+        Assert.True(ClosingErrorBox(() => { connector.updateCommand("delete from missingTable"); return true; }));
+    }
+
     static bool AddUser(object userName, string password)
     {
         SqlCommand addUser = new SqlCommand("insert into userTable (userName, password) values (@userName, @password)");
         addUser.Parameters.AddWithValue("@userName", userName);
         addUser.Parameters.AddWithValue("@password", password);
         return new Connector().storeProcedure(addUser);
+    }
+
+    static T ClosingErrorBox<T>(Func<T> job)
+    {
+        bool shown = false;
+        Timer timer = new Timer { Interval = 200 };
+        timer.Tick += delegate { timer.Stop(); shown = true; Application.OpenForms[0].Close(); };
+        timer.Start();
+        T result = job();
+        timer.Dispose();
+        Assert.True(shown);
+        return result;
     }
 }
