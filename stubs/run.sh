@@ -1,11 +1,11 @@
 #!/usr/bin/env bash
-# Runs the given command against the SQL Server stand-in (stubs/SqlServer), started with the schema and the sample
-# user, and signs in through Debian's gss-ntlmssp, the stand-in for the Windows sign-in; then stops the stand-in.
+# Runs the given command against the SQL Server stand-in (stubs/SqlServer) holding the schema and the sample user;
+# NTLM_USER_FILE serves gss-ntlmssp, the stand-in for the Windows sign-in.
 stubs=$(dirname "$0")
 dotnet build "$stubs/SqlServer" -nologo -v q || exit 1
 dotnet "$stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll" "$stubs/../src/Schema.sql" "$stubs/users.sql" &
 server=$!
-trap 'kill $server' EXIT
+trap 'kill $server; rm -f "$NTLM_USER_FILE"' EXIT
 until (: >/dev/tcp/127.0.0.1/1433) 2>/dev/null
 do
     kill -0 $server || exit 1
