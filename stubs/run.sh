@@ -1,6 +1,5 @@
 #!/usr/bin/env bash
-# Runs the given command against the SQL Server stand-in (stubs/SqlServer) holding the schema and the sample user;
-# NTLM_USER_FILE serves gss-ntlmssp, the stand-in for the Windows sign-in.
+# Runs a command against the SQL Server stand-in (stubs/SqlServer); NTLM_USER_FILE serves gss-ntlmssp.
 stubs=$(dirname "$0")
 dotnet build "$stubs/SqlServer" -nologo -v q || exit 1
 dotnet "$stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll" "$stubs/../src/Schema.sql" "$stubs/users.sql" &
