@@ -45,21 +45,24 @@ namespace Publishmentation
         {
             myCommand.CommandText = selectCommand;
             myAdapter.SelectCommand = myCommand;
+            myDataSet.Tables["Table"]?.Reset();
             myAdapter.Fill(myDataSet);
             return myDataSet;
         }
         
-        public void updateCommand(string selectCommand)
+        public Boolean updateCommand(string selectCommand)
         {
             try
             {
                 this.connect();
                 myCommand.CommandText = selectCommand;
                 myCommand.ExecuteNonQuery();
+                return true;
             }
             catch 
             { 
                 MessageBox.Show("!ارتباط با بانک اطلاعاتی با مشکل روبرو شده است", "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error); 
+                return false;
             }
             finally 
             { 
@@ -99,7 +102,7 @@ namespace Publishmentation
             {
                 MessageBox.Show("!ارتباط با بانک اطلاعاتی با مشکل روبرو شده است", "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-                this.myDataSet = null;
+                this.myDataSet = new DataSet();
 
                 return 0;
             }
@@ -119,6 +122,8 @@ namespace Publishmentation
 
                 myAdapter.SelectCommand = command;
 
+                myDataSet.Tables["Report"]?.Reset();
+
                 myAdapter.Fill(myDataSet, "Report");
 
                 return myDataSet;
@@ -127,9 +132,9 @@ namespace Publishmentation
             {
                 MessageBox.Show("!ارتباط با بانک اطلاعاتی با مشکل روبرو شده است", "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-                this.myDataSet = null;
+                this.myDataSet = new DataSet();
 
-                return myDataSet;
+                return null;
             }
             finally
             {

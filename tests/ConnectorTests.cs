@@ -28,6 +28,7 @@ public class ConnectorTests
         Assert.True(reader.Read());
         Assert.Equal("admin", reader["userName"]);
         connector.disConnect();
+        connector.selecte("select password from userTable");
         DataSet dataSet = connector.selecte("select userName from userTable");
         Assert.Equal("admin", dataSet.Tables[0].Rows[0]["userName"]);
     }
@@ -48,8 +49,10 @@ public class ConnectorTests
     {
         SqlCommand report = new SqlCommand("select userName, password from userTable where userName = @userName");
         report.Parameters.AddWithValue("@userName", "admin");
-        DataSet dataSet = new Connector().storeProcedure3(report);
-        Assert.Equal("admin", dataSet.Tables["Report"].Rows[0]["password"]);
+        Connector connector = new Connector();
+        connector.storeProcedure3(report);
+        DataSet dataSet = connector.storeProcedure3(report);
+        Assert.Equal("admin", Assert.Single(dataSet.Tables["Report"].Select())["password"]);
     }
 
     [Fact]
@@ -59,8 +62,8 @@ public class ConnectorTests
         SqlCommand missing = new SqlCommand("select count(*) from missingTable");
         Assert.False(ClosingErrorBox(() => connector.storeProcedure(new SqlCommand("addUser") { CommandType = CommandType.StoredProcedure })));
         Assert.Equal(0, ClosingErrorBox(() => connector.storeProcedure2(missing)));
-        Assert.Null(connector.myDataSet);
-        Assert.Null(ClosingErrorBox(() => new Connector().storeProcedure3(missing)));
+        Assert.Null(ClosingErrorBox(() => connector.storeProcedure3(missing)));
+        Assert.NotEmpty(connector.selecte("select userName from userTable").Tables[0].Rows);
         Assert.True(ClosingErrorBox(() => { connector.updateCommand("delete from missingTable"); return true; }));
     }
 
