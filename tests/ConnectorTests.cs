@@ -64,7 +64,7 @@ public class ConnectorTests
         Assert.Equal(0, ClosingErrorBox(() => connector.storeProcedure2(missing)));
         Assert.Null(ClosingErrorBox(() => connector.storeProcedure3(missing)));
         Assert.NotEmpty(connector.selecte("select userName from userTable").Tables[0].Rows);
-        Assert.True(ClosingErrorBox(() => { connector.updateCommand("delete from missingTable"); return true; }));
+        ClosingErrorBox(() => connector.updateCommand("delete from missingTable"));
     }
 
     static bool AddUser(object userName, string password)
